@@ -124,19 +124,21 @@ public class specialBlockManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every x along the row is destroyed, rewarded and refreshed in the display, with no voidite
-    /// check.
+    /// Every x along the row is destroyed, rewarded and refreshed in the display, voidite aside.
     /// </summary>
     private void destroyLineBlockAxisX(int y, int z)
     {
 
         for (int x = 0; x < scriptPillarCreation.m_largeurPillier; x++)
         {
-            Destroy(scriptPillarCreation.pillarPrincipal[x, y, z].block);
+            if (!checkIfVoidite(x, y, z))
+            {
+                Destroy(scriptPillarCreation.pillarPrincipal[x, y, z].block);
 
-            scriptBlockManager.setIsPresentFalse(x, y, z);
-            scriptBlockManager.getReward(x, y,z);
-            scriptPrintRessourcesManager.printRessources();
+                scriptBlockManager.setIsPresentFalse(x, y, z);
+                scriptBlockManager.getReward(x, y,z);
+                scriptPrintRessourcesManager.printRessources();
+            }
         }
     }
 

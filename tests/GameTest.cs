@@ -44,6 +44,14 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    protected static int Present(int x, int y, int z) => blockManager.Instance.getIfPresent(x, y, z);
+
+    // Gives a block another type, as the pillar's own applyMaterial does.
+    protected static void Put(int x, int y, int z, int type)
+    {
+        pillarCreation.Instance.pillarPrincipal[x, y, z] = pillarCreation.Instance.applyMaterial(Block(x, y, z), type);
+    }
+
     protected static void Level(string level)
     {
         Do("LoadSelection", "loadLevel " + level, "StartTimer");

@@ -107,6 +107,7 @@ public class levelManager : MonoBehaviour
         if(scriptDataManager.sharedData.lifes != 0)
         {
             scriptLifeManager.loseLife();
+            scriptDataManager.Save();
         }
         SceneManager.LoadScene("LevelSelection");
     }

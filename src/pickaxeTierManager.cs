@@ -90,78 +90,79 @@ public class pickaxeTierManager : MonoBehaviour
         return canBuy;
     }
     /// <summary>
-    /// Tiers 0, 3, 6 and 9 set base damage; other tiers keep the previous value, since each tier
-    /// cycle affects one stat.
+    /// Base damage follows the tier: 1 at tier -1, 1.5 from 0, 2 from 3, 2.5 from 6 and 3 from 9.
     /// </summary>
     public void reevaluateDamage()
     {
         switch (scriptDataManager.sharedData.actualTier)
         {
-            case 0:    
+            case >= 0 and < 3:    
                 scriptDataManager.sharedData.damage=1.5f;
                 break;
-            case 3:    
+            case >= 3 and < 6:    
                 scriptDataManager.sharedData.damage=2f;
                 break;
-            case 6:    
+            case >= 6 and < 9:    
                 scriptDataManager.sharedData.damage=2.5f;
                 break;
-            case 9:    
+            case >= 9:    
                 scriptDataManager.sharedData.damage=3f;
                 break;
             default:
+                scriptDataManager.sharedData.damage=1f;
             break;
         }
-        // The rainbowite bonus is added to the stored value each time this runs, so repeated calls
-        // stack it further.
         scriptDataManager.sharedData.damage=scriptDataManager.sharedData.damage+0.2f*scriptDataManager.sharedData.actualRainbowiteTier;
     }
 
     /// <summary>
-    /// Tiers 1, 4, 7 and 10 set the time bonus; others leave it unchanged.
+    /// The time bonus follows the tier: 0 below 1, 2 from 1, 4 from 4, 6 from 7 and 8 from 10.
     /// </summary>
     public void reevaluateTimer()
     {
         switch (scriptDataManager.sharedData.actualTier)
         {
-            case 1:    
+            case >= 1 and < 4:    
                 scriptDataManager.sharedData.timeAdd=2;
                 break;
-            case 4:    
+            case >= 4 and < 7:    
                 scriptDataManager.sharedData.timeAdd=4;
                 break;
-            case 7:    
+            case >= 7 and < 10:    
                 scriptDataManager.sharedData.timeAdd=6;
                 break;
-            case 10:    
+            case >= 10:    
                 scriptDataManager.sharedData.timeAdd=8;
                 break;
             default:
+                scriptDataManager.sharedData.timeAdd=0;
             break;
         }
         scriptDataManager.sharedData.timeAdd=scriptDataManager.sharedData.timeAdd+0.2f*scriptDataManager.sharedData.actualRainbowiteTier;
     }
 
     /// <summary>
-    /// Tiers 2, 5, 8 and 11 set damage to the block behind; others leave it unchanged.
+    /// Damage to the block behind follows the tier: 0 below 2, 0.25 from 2, 0.5 from 5, 0.75 from 8
+    /// and 1 from 11.
     /// </summary>
     public void reevaluateDamageNextBlock()
     {
         switch (scriptDataManager.sharedData.actualTier)
         {
-            case 2:    
+            case >= 2 and < 5:    
                 scriptDataManager.sharedData.damageBehindBlock=0.25f;
                 break;
-            case 5:    
+            case >= 5 and < 8:    
                 scriptDataManager.sharedData.damageBehindBlock=0.5f;
                 break;
-            case 8:    
+            case >= 8 and < 11:    
                 scriptDataManager.sharedData.damageBehindBlock=0.75f;
                 break;
-            case 11:    
+            case >= 11:    
                 scriptDataManager.sharedData.damageBehindBlock=1f;
                 break;
             default:
+                scriptDataManager.sharedData.damageBehindBlock=0;
             break;
         }
         scriptDataManager.sharedData.damageBehindBlock=scriptDataManager.sharedData.damageBehindBlock+0.2f*scriptDataManager.sharedData.actualRainbowiteTier;

@@ -192,6 +192,21 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void MoveUpBreaksTheBlockAboveWithoutClimbingAndGravelOverItFallsTwoFloors()
+    {
+        Level("1");
+        Until("moveDown", () => Dwarf.y == 17);
+        Until("moveRight", () => Dwarf.x == 1);
+        Put(1, 19, 0, 3);
+        Until("moveUp", () => Block(1, 17, 0).blockTypeId == 3);
+
+        Assert.Equal((0, 17), (Dwarf.x, Dwarf.y));
+        Assert.Equal(0, Present(1, 18, 0));
+        Assert.Equal(0, Present(1, 19, 0));
+        Assert.True(TimeLeft > 100);
+    }
+
+    [Fact]
     public void GravelEndsTheCountdownWhenNeitherSideIsFree()
     {
         Level("1");

@@ -51,15 +51,18 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheDwarfFallsThroughTheEmptyCellsUnderTheBlockHeBreaks()
+    public void TheDwarfFallsThroughTheEmptyCellsUnderTheBlockHeBreaksAndCannotMoveMeanwhile()
     {
         Level("1");
         blockManager.Instance.destroyBlockSequence(1, 18, 0);
         blockManager.Instance.destroyBlockSequence(1, 17, 0);
+        Until("moveRight", () => Block(1, 19, 0).solidity == 1);
         characterController.Instance.moveRight();
-        Until("moveRight", () => Dwarf.x == 1);
+        characterController.Instance.moveRight();
+        Assert.Equal(3, Block(2, 19, 0).solidity);
 
-        Assert.Equal(17, Dwarf.y);
+        Game.Run(1);
+        Assert.Equal((1, 17), (Dwarf.x, Dwarf.y));
     }
 
     [Fact]

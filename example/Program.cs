@@ -70,18 +70,16 @@ public static class Game
     // left out: the store calls them after a paid purchase, and no store is part of this program.
     static string Click(string[] words)
     {
-        var script = Engine.Scripts.FirstOrDefault(s => !(s is realBuyManager) && Method(s, words[0]) != null);
-        if (script == null) return "no button calls " + words[0];
-        var parameters = Method(script, words[0]).GetParameters();
-        object[] args = parameters.Select(p => p.ParameterType == typeof(Vector3)
+        var (script, method) = Engine.Scripts.Where(s => !(s is realBuyManager))
+            .Select(s => (s, s.GetType().GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)))
+            .FirstOrDefault(found => found.Item2 != null);
+        if (method == null) return "no button calls " + words[0];
+        object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(Vector3)
             ? new Vector3(Number(words[1]), Number(words[2]), Number(words[3]))
             : Convert.ChangeType(words[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        Method(script, words[0]).Invoke(script, args);
+        method.Invoke(script, args);
         return "";
     }
-
-    static MethodInfo Method(MonoBehaviour script, string name) =>
-        script.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 

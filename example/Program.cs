@@ -38,7 +38,7 @@ public static class Game
         Settle();
     }
 
-    // One typed line, then frames until no coroutine is pending.
+    // One typed line, then frames until no coroutine is pending or a second has passed.
     public static string Do(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -63,7 +63,8 @@ public static class Game
 
     static void Settle()
     {
-        do Engine.Frame(FrameTime); while (Engine.Busy);
+        int frames = 0;
+        do Engine.Frame(FrameTime); while (Engine.Busy && ++frames < 1 / FrameTime);
     }
 
     // Calls the public method of that name on the scene's script that has it. realBuyManager's are

@@ -224,11 +224,13 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void DynamiteClearsTheSquareAroundTheDwarfButVoiditeThreeSecondsLater()
+    public void DynamiteWaitsItsTurnThenClearsTheSquareAroundTheDwarfButVoiditeThreeSecondsLater()
     {
         Level("1");
         Put(1, 18, 0, 5);
-        Do("dynamiteCreate");
+        Do("dynamiteCreate", "dynamiteCreate");
+        Assert.Equal(1, Present(0, 18, 0));
+        Do("wait 1");
 
         Assert.Equal(2, Data.dynamite);
         Assert.Equal("2", printRessourcesManager.Instance.dynamite.text);
@@ -238,21 +240,23 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void DynamiteFacesTheCameraWaitsItsTurnNeedsStockAndSparesADwarfWhoLeft()
+    public void DynamiteFacesTheCameraNeedsStockAndSparesADwarfWhoWalksAway()
     {
         Level("1");
-        dynamiteManager.Instance.dynamiteCreate();
+        Until("moveRight", () => Dwarf.x == 3);
+        Until("moveLeft", () => Dwarf.x == 0);
+        Do("dynamiteCreate");
         var placed = dynamiteManager.Instance.dynamite;
         Assert.Equal(-0.1f, placed.transform.position.z, 3);
         Assert.Equal(180, placed.transform.localEulerAngles.y);
         Assert.NotNull(placed.GetComponent<SpriteRenderer>().sprite);
-        dynamiteManager.Instance.dynamiteCreate();
-        Assert.Equal(2, Data.dynamite);
 
-        while (Dwarf.x < 2) { characterController.Instance.moveRight(); Game.Run(Game.FrameTime); }
-        Game.Run(3);
-        Assert.Equal(0, Present(0, 18, 0));
-        Assert.True(TimeLeft > 100);
+        Do("moveRight", "moveRight", "wait 2");
+        Assert.Equal((2, 19), (Dwarf.x, Dwarf.y));
+        Assert.Equal(new[] { 0, 0 }, new[] { Present(0, 18, 0), Present(1, 18, 0) });
+        Assert.False(Shown("imageLose"));
+        Do("moveLeft");
+        Assert.Equal((1, 18), (Dwarf.x, Dwarf.y));
 
         Data.dynamite = 0;
         Do("dynamiteCreate");

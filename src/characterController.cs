@@ -323,6 +323,8 @@ public class characterController : MonoBehaviour
             pivotCamera.transform.position =  new Vector3(pivotCamera.transform.position.x, (objectCoordinateFalling.y - l_currentvalue), pivotCamera.transform.position.z);
             yield return null;
         }
+        // The last frame stops short of t 1, so the pivot is set onto the landing.
+        pivotCamera.transform.position = new Vector3(pivotCamera.transform.position.x, objectCoordinateFalling.y - pillarCreationScript.m_sizeblock * sizeFallPlayer, pivotCamera.transform.position.z);
 
         // Retire toute les valeurs y de la chute
         playerCoordinate.y -= sizeFallPlayer;

@@ -83,7 +83,7 @@ public class dataManager : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             // The binder is set before Deserialize so that every type in the file is checked.
             bf.Binder = new gameDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/gameData.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/gameData.dat", FileMode.Open);
             // The as cast gives null if the root object is not a gameData.
             sharedData = bf.Deserialize(file) as gameData;
             file.Close();

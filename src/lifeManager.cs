@@ -50,7 +50,7 @@ public class lifeManager : MonoBehaviour
             {
                 timeRemainingText.text="~:~";
             }
-            else if(scriptDataManager.sharedData.lifes!=0)
+            else
             {
                 timeRemainingText.text=timeLife.Minutes.ToString()+":"+timeLife.Seconds.ToString();
             }

@@ -108,9 +108,9 @@ public class moveFromPillar : MonoBehaviour
             yield return null;
         }
 
-        // Arrondir l'angle
-        transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,  (float) System.Math.Round(transform.localEulerAngles.y),transform.localEulerAngles.z);
-        lightScene.transform.localEulerAngles = new Vector3(lightScene.transform.localEulerAngles.x,  (float) System.Math.Round(lightScene.transform.localEulerAngles.y),lightScene.transform.localEulerAngles.z);
+        // Arrondir l'angle, a quarter turn from the start even when the last frame stopped short
+        transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,  (float) System.Math.Round(actualRotation + side),transform.localEulerAngles.z);
+        lightScene.transform.localEulerAngles = new Vector3(lightScene.transform.localEulerAngles.x,  (float) System.Math.Round(actualRotation + side),lightScene.transform.localEulerAngles.z);
         is_rotating = false;
     }
 }

@@ -33,7 +33,7 @@ public class timerScript : MonoBehaviour
 
         timeRemaining = scriptObjectiveManager.time;
         originalTime = timeRemaining;
-        textTimer.text = Math.Floor(timeRemaining/60) + " : " + Math.Round(timeRemaining)%60;
+        textTimer.text = Math.Floor(Math.Round(timeRemaining)/60) + " : " + Math.Round(timeRemaining)%60;
         IsLevelStarted = false;
     }
 
@@ -55,11 +55,12 @@ public class timerScript : MonoBehaviour
                     {
                         timeRemaining -= Time.deltaTime;
                     }
-                    textTimer.text = Math.Floor(timeRemaining/60) + " : " + Math.Round(timeRemaining)%60;
+                    textTimer.text = Math.Floor(Math.Round(timeRemaining)/60) + " : " + Math.Round(timeRemaining)%60;
                 }
                 else if (!imageLose.activeSelf)
                 {
                     timeRemaining = 0;
+                    textTimer.text = "0 : 0";
                     imageLose.SetActive(true);
                     scriptLifeManager.loseLife();
                     scriptDataManager.Save();

@@ -25,6 +25,11 @@ public class LevelTests : GameTest
         Assert.Equal(3, moveFromPillar.Instance.m_actualFace);
         Assert.Equal(9, characterController.Instance.edgePosition);
         Assert.Equal(90, GameObject.Find("pivot camera").transform.localEulerAngles.y);
+
+        // At a low frame rate the last frame stops short of the turn's end, which is still a quarter turn.
+        characterController.Instance.moveRight();
+        while (moveFromPillar.Instance.is_rotating) Engine.Frame(0.15f);
+        Assert.Equal(0, GameObject.Find("pivot camera").transform.localEulerAngles.y);
     }
 
     [Fact]

@@ -86,19 +86,15 @@ public class pillarCreation : MonoBehaviour
         string content=txt.text;
         string[] s=content.Split(new char[]{'|', '\n'});
 
-        string[] testLevels = s;
 
-
-        // Moves the non-blank entries to the front of the same array. This works because s and
-        // testLevels point to the same array, so reassigning s changes nothing. Entries after cpt
-        // are left over from before.
+        // Moves the non-blank entries to the front of the same array. Entries after cpt are left
+        // over from before.
         foreach (string i in s){
             if (!string.IsNullOrWhiteSpace(i)){
                 s[cpt] = i;
                 cpt++;
             }
         }
-        s = testLevels;
         
         // The array is indexed [x, y, z]. Inner cells keep their default values: block is null and
         // is_present is false.
@@ -303,7 +299,7 @@ public class pillarCreation : MonoBehaviour
     /// </summary>
     private int getActualColumnFromId(int id)
     {
-        return (int)Math.Floor(((float)(id - getActualLayerFromId(id) * (m_largeurPillier*m_largeurPillier)) % m_largeurPillier));
+        return (id - getActualLayerFromId(id) * (m_largeurPillier*m_largeurPillier)) % m_largeurPillier;
     }
 
     /// <summary>
@@ -311,7 +307,7 @@ public class pillarCreation : MonoBehaviour
     /// </summary>
     private int getActualLayerFromId(int id)
     {
-        return (int)Math.Floor(((float)id/(float)(m_largeurPillier*m_largeurPillier)));
+        return id/(m_largeurPillier*m_largeurPillier);
 
     }
 
@@ -321,7 +317,7 @@ public class pillarCreation : MonoBehaviour
     /// </summary>
     private int getActualLineFromId(int id)
     {
-        return (int)Math.Floor(((float)id - getActualLayerFromId(id)*(m_largeurPillier*m_largeurPillier))/m_largeurPillier);
+        return (id - getActualLayerFromId(id)*(m_largeurPillier*m_largeurPillier))/m_largeurPillier;
     }
 }
 #endregion

@@ -101,7 +101,7 @@ public class specialBlockManager : MonoBehaviour
 
     /// <summary>
     /// Clears the whole row at height y on the outer layer facing the camera. Face 0 uses z 0, face
-    /// 1 uses x 9, face 2 uses z 9, and face 3 uses x 0. Any other face value does nothing.
+    /// 1 the last x, face 2 the last z, and face 3 x 0. Any other face value does nothing.
     /// </summary>
     private void applyTetrominoEffect(int y, int face)
     {
@@ -111,10 +111,10 @@ public class specialBlockManager : MonoBehaviour
                 destroyLineBlockAxisX(y, 0);
                 break;
             case 1:
-                destroyLineBlockAxisZ(y, 9);
+                destroyLineBlockAxisZ(y, scriptPillarCreation.m_largeurPillier - 1);
                 break;
             case 2:
-                destroyLineBlockAxisX(y, 9);
+                destroyLineBlockAxisX(y, scriptPillarCreation.m_largeurPillier - 1);
 
                 break;
             case 3:
@@ -610,9 +610,9 @@ public class specialBlockManager : MonoBehaviour
                         // The camera pivot is placed in world units, grid index times m_sizeblock,
                         // before the grid coordinate is updated. Index 4 with size 2 puts the
                         // pivot at 10 after the step to the right.
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement + TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement + TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement);
                         scriptCharacterController.playerCoordinate.x++;
                         // On faces 0 and 1 edgePosition moves with the axis. On faces 2 and 3 it
                         // moves against it, because those faces view the pillar from the opposite
@@ -625,9 +625,9 @@ public class specialBlockManager : MonoBehaviour
           
                         
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement - TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement - TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement);
                         scriptCharacterController.playerCoordinate.x--;
                         scriptCharacterController.edgePosition--;
                         break;
@@ -647,9 +647,9 @@ public class specialBlockManager : MonoBehaviour
 
                         
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement + TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement + TailleDeplacement);
 
                         scriptCharacterController.playerCoordinate.z++;
                         scriptCharacterController.edgePosition++;
@@ -660,9 +660,9 @@ public class specialBlockManager : MonoBehaviour
 
                         
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement - TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement - TailleDeplacement);
 
                         scriptCharacterController.playerCoordinate.z--;
                         scriptCharacterController.edgePosition--;
@@ -680,9 +680,9 @@ public class specialBlockManager : MonoBehaviour
                     {
 
            
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement + TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement + TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement);
                         scriptCharacterController.playerCoordinate.x++;
                         scriptCharacterController.edgePosition--;
                         break;
@@ -692,9 +692,9 @@ public class specialBlockManager : MonoBehaviour
 
                         
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement - TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement - TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement);
                         scriptCharacterController.playerCoordinate.x--;
                         scriptCharacterController.edgePosition++;
                         break;
@@ -711,9 +711,9 @@ public class specialBlockManager : MonoBehaviour
                     {
 
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement + TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement + TailleDeplacement);
 
                         scriptCharacterController.playerCoordinate.z++;
                         scriptCharacterController.edgePosition--;
@@ -724,9 +724,9 @@ public class specialBlockManager : MonoBehaviour
 
 
 
-                        pivotCamera.transform.position = new Vector3((float)scriptCharacterController.playerCoordinate.x * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.y * TailleDeplacement,
-                        (float)scriptCharacterController.playerCoordinate.z * TailleDeplacement - TailleDeplacement);
+                        pivotCamera.transform.position = new Vector3(scriptCharacterController.playerCoordinate.x * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.y * TailleDeplacement,
+                        scriptCharacterController.playerCoordinate.z * TailleDeplacement - TailleDeplacement);
 
                         scriptCharacterController.playerCoordinate.z--;
                         scriptCharacterController.edgePosition++;
@@ -782,10 +782,9 @@ public class specialBlockManager : MonoBehaviour
     public bool manageGravityGravel(int x, int y, int z, int side, int leftORight, bool XorZ, bool isMoveUp)
     {
         bool aux = false;
-        int yPositionActuelle = y;
 
         // Only gravel (type 3) and boulders (type 15) are affected by gravity here.
-        if (getIfIsGravel(x, yPositionActuelle + 1, z) || getIfIsBoulder(x, yPositionActuelle + 1, z))
+        if (getIfIsGravel(x, y + 1, z) || getIfIsBoulder(x, y + 1, z))
         {
             aux = true;
             if (isMoveUp)

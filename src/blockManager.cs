@@ -137,25 +137,25 @@ public class blockManager : MonoBehaviour
 
     /// Methods for Data manipulation
     public int IsBlockLeftAndRightAxisX(int x,int y,int z){
-        int boolean = 0;
+        int emptySide = 0;
         if(getIfPresent(x-1 , y , z)==0){
-            boolean = -1;
+            emptySide = -1;
         }
         else if(getIfPresent(x+1 , y , z)==0){
-            boolean = 1;
+            emptySide = 1;
         }
-        return boolean;
+        return emptySide;
     }
 
     public int IsBlockLeftAndRightAxisZ(int x,int y,int z){
-        int boolean = 0;
+        int emptySide = 0;
         if(getIfPresent(x , y , z-1)==0){
-            boolean = -1;
+            emptySide = -1;
         }
         else if(getIfPresent(x , y , z+1)==0){
-            boolean = 1;
+            emptySide = 1;
         }
-        return boolean;
+        return emptySide;
     }
     
     /// <summary>
@@ -165,18 +165,18 @@ public class blockManager : MonoBehaviour
     /// </summary>
     public int getIfPresent(int x, int y, int z)
     {
-        int boolean = -1;
+        int presence = -1;
         if((x >= 0 && x < scriptPillarCreation.m_largeurPillier) && (z >= 0 && z < scriptPillarCreation.m_largeurPillier) && (y >= 0 && y <= scriptPillarCreation.m_nombreEtage-1)){
             if(scriptPillarCreation.pillarPrincipal[x, y, z].block != null && scriptPillarCreation.pillarPrincipal[x, y, z].is_present == true){
-            boolean = 1;
+            presence = 1;
         }
         else{
-            boolean = 0;
+            presence = 0;
         }
         }
         
         
-        return boolean;
+        return presence;
     }
 
     /// <summary>
